@@ -1,6 +1,7 @@
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using GameBooster;
 
 /// <summary>
 /// Start runs when lose activates this camera. It hides the game screen, shows the chosen head and
