@@ -31,8 +31,9 @@ namespace UnityEngine
             foreach (var agent in components.OfType<NavMeshAgent>().Where(IsLive).ToArray()) agent.Move();
             foreach (var coroutine in coroutines.ToArray())
             {
-                if (!coroutines.Contains(coroutine) || coroutine.frame == Time.frameCount || Time.scaledTime < coroutine.resumeAt) continue;
-                if (!IsLive(coroutine.owner) || !Step(coroutine)) coroutines.Remove(coroutine);
+                if (!coroutines.Contains(coroutine) || coroutine.frame == Time.frameCount || Time.scaledTime + 1e-6 < coroutine.resumeAt) continue;
+                coroutines.Remove(coroutine);
+                if (IsLive(coroutine.owner) && Step(coroutine)) coroutines.Add(coroutine);
             }
             foreach (var obj in destroyQueue.ToArray()) Remove(obj);
             destroyQueue.Clear();
@@ -109,12 +110,12 @@ namespace UnityEngine
         internal static Coroutine StartCoroutine(MonoBehaviour owner, IEnumerator routine, string methodName)
         {
             var coroutine = new Coroutine { owner = owner, routine = routine, methodName = methodName };
-            coroutines.Add(coroutine);
-            if (!Step(coroutine)) coroutines.Remove(coroutine);
+            if (Step(coroutine)) coroutines.Add(coroutine);
             return coroutine;
         }
 
-        /// Runs the body to its next yield; false once it has ended.
+        /// Runs the body to its next yield; false once it has ended. Waits that began earlier go on
+        /// first, so a coroutine joins the end of the list each time it yields.
         static bool Step(Coroutine coroutine)
         {
             if (!coroutine.routine.MoveNext()) return false;

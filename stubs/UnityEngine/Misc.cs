@@ -18,7 +18,7 @@ namespace UnityEngine
 
         internal static void NextFrame()
         {
-            scaledTime += deltaTime;
+            scaledTime += 0.02 * timeScale;
             frameCount++;
         }
     }
