@@ -560,6 +560,7 @@ public class ControlCam : MonoBehaviour
                 break;
             }
         }
+        _monsterLightMode = k;
         if (!spot[k].activeSelf)
         {
             spot[k].SetActive(true);

@@ -142,16 +142,22 @@ public class JobTests
         Press("pick 0", "pick 2", "play", "cams");
         var bear = Bot(2, 25);
         var view = cc.cam[2].GetComponent<CameraBehaviour>();
-        for (int i = 0; i < 400 && !view.BearBot.activeSelf; i++)
+        // One sighting in 20 shows the bot: it steps out of view and back until one does.
+        for (int i = 0; i < 600 && !view.BearBot.activeSelf; i++)
         {
-            if (cc.WhiteNoise.activeSelf) GameScene.Wait(10);
             if (!cc.CameraScreen.activeSelf) Press("cams");
-            Press("cam 0", "cam 2");
+            if (!cc.cam[2].activeSelf) Press("cam 2");
+            bear.transform.position = new Vector3(15, 0, 0);
+            GameScene.Wait(0.02f);
+            bear.transform.position = new Vector3(25, 0, 0);
+            GameScene.Wait(0.02f);
         }
         Assert.True(view.BearBot.activeSelf);
         Assert.False(bear.isActive);
         Assert.True(cc.spot[2].activeSelf);
         Assert.Contains("plays WhiteNoise", Output(() => GameScene.Wait(2.1f)));
+        Press("office");
+        Assert.False(cc.spot[2].activeSelf);
     }
 
     [Fact]
