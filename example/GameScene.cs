@@ -14,6 +14,7 @@ public static class GameScene
     public static botcontroller[] bots;
     public static Room[] rooms;
     public static bool menuAsked;
+    static bool built;
 
     static readonly Dictionary<string, List<(GameObject button, System.Action press)>> buttons = new Dictionary<string, List<(GameObject, System.Action)>>();
     static readonly List<GameObject> panels = new List<GameObject>();
@@ -24,8 +25,18 @@ public static class GameScene
     {
         Engine.SceneBuilder = Build;
         Application.LoadLevel(1);
+        Frame();
+    }
+
+    /// One frame; a level loaded at its end gets its first frame too, before the next press.
+    static void Frame()
+    {
         Engine.Frame();
-        Engine.Frame();
+        if (built)
+        {
+            built = false;
+            Engine.Frame();
+        }
     }
 
     /// A press of a shown button, then one frame; false when no such button is shown.
@@ -34,13 +45,13 @@ public static class GameScene
         var shown = buttons.TryGetValue(name, out var list) ? list.FirstOrDefault(b => b.button.activeInHierarchy) : default;
         if (shown.press == null) return false;
         shown.press();
-        Engine.Frame();
+        Frame();
         return true;
     }
 
     public static void Wait(float seconds)
     {
-        for (int i = 0; i < System.Math.Round(seconds / 0.02f) && !menuAsked; i++) Engine.Frame();
+        for (int i = 0; i < System.Math.Round(seconds / 0.02f) && !menuAsked; i++) Frame();
     }
 
     public static string Screen()
@@ -57,6 +68,7 @@ public static class GameScene
         panels.Clear();
         texts.Clear();
         menuAsked = level == 0;
+        built = !menuAsked;
         if (menuAsked) return;
 
         var root = new GameObject("Scene");

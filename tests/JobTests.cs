@@ -325,7 +325,6 @@ public class JobTests
         cc.timer = 10001;
         Assert.Contains("interstitial ad shown", Output(() => GameScene.Wait(0.02f)));
         Assert.Equal(1, PlayerPrefs.GetInt("gamemode"));
-        GameScene.Wait(0.02f);
         Assert.Equal(2, ControlCam.Instance.gameMode);
 
         StartNight(6);
@@ -382,7 +381,6 @@ public class JobTests
         Press("resume");
         Assert.Equal(1, Time.timeScale);
         Press("pause", "restart");
-        GameScene.Wait(0.02f);
         Assert.Equal(0, PlayerPrefs.GetInt("gamemode"));
         Assert.Equal(1, cc.gameMode);
 
