@@ -67,10 +67,15 @@ namespace UnityEngine
             return method;
         }
 
+        /// Sends the message to a component that is active in the hierarchy.
         internal static void Send(Component component, string message, params object[] args)
         {
-            MethodInfo method = Message(component.GetType(), message);
-            if (method != null && IsLive(component)) method.Invoke(component, BindingFlags.DoNotWrapExceptions, null, args, null);
+            if (IsLive(component)) Invoke(component, message, args);
+        }
+
+        static void Invoke(Component component, string message, params object[] args)
+        {
+            Message(component.GetType(), message)?.Invoke(component, BindingFlags.DoNotWrapExceptions, null, args, null);
         }
 
         internal static void SendToObject(GameObject obj, string message, object arg)
@@ -98,7 +103,7 @@ namespace UnityEngine
                 else
                 {
                     coroutines.RemoveAll(c => c.owner == component);
-                    if (component is MonoBehaviour) Message(component.GetType(), "OnDisable")?.Invoke(component, BindingFlags.DoNotWrapExceptions, null, null, null);
+                    if (component is MonoBehaviour) Invoke(component, "OnDisable");
                 }
             }
             foreach (var child in obj.transform.children.ToArray())
