@@ -202,6 +202,7 @@ public class botcontroller : MonoBehaviour
         if (other.tag == "Camera")
         {
             isActive = false;
+            isOnCamera = true;
         }
 
         if (other.tag == "light")
@@ -229,14 +230,14 @@ public class botcontroller : MonoBehaviour
     AnimationState animState;
 
     /// <summary>
-    /// A frozen bot holds its pose at animator speed 0. Without an Animator the legacy Animation is
-    /// stopped instead.
+    /// A frozen bot holds its pose at animator speed 0, except while zapped so the zap animation
+    /// plays. Without an Animator the legacy Animation is stopped instead.
     /// </summary>
     public void AnimUpdate()
     {
         if (isActive)
         {
-            animator.speed = 1;
+            if (animator) animator.speed = 1;
 
             switch (animState)
             {
@@ -284,7 +285,7 @@ public class botcontroller : MonoBehaviour
         {
             if (animator)
             {
-                animator.speed = 0;
+                if (!isZapped) animator.speed = 0;
             }
             else
             {
@@ -452,7 +453,7 @@ public class botcontroller : MonoBehaviour
         if (other.tag == "Camera")
         {
             Debug.Log("cameraout");
-            isOnCamera = true;
+            isOnCamera = false;
             if (!isZapped)
                 isActive = true;
         }
@@ -474,7 +475,8 @@ public class botcontroller : MonoBehaviour
     /// <summary>
     /// Uses the object's own name as a scratch value. It is set to "Camera", then any ray hit named
     /// otherwise overwrites it; a name left as "Camera" means nothing else blocks the line to the
-    /// active camera, so the bot freezes.
+    /// active camera, so the bot freezes. Either way the name ends as "enemy", so other bots' rays
+    /// count this bot as an obstacle.
     /// </summary>
     void visible() // name check for visible
     {
@@ -532,6 +534,7 @@ public class botcontroller : MonoBehaviour
 
             isActive = false;
             _botChecked = true;
+            gameObject.name = "enemy";
         }
     }
 
@@ -562,8 +565,11 @@ public class botcontroller : MonoBehaviour
     {
         isZapped = true;
         isActive = false;
-        animator.speed = 1;
-        animator.Play("zap");
+        if (animator)
+        {
+            animator.speed = 1;
+            animator.Play("zap");
+        }
         for (int i = 0; i < angryObjects.Length; i++)
         {
             angryObjects[i].SetActive(true);

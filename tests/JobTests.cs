@@ -250,20 +250,24 @@ public class JobTests
         StartNight(0);
         Press("pick 0", "pick 1", "play", "cams", "cam 1", "cam 0");
         var hare = Bot(0, 5);
+        // A bot with only the legacy Animation is zapped too.
+        var fox = Bot(1, 6);
+        fox.animator = null;
+        fox.anim = fox.gameObject.AddComponent<Animation>();
         GameScene.Wait(0.1f);
         Assert.Equal(1, hare.currentRoom);
         float power = cc.energy.fillAmount;
         Press("zap");
         Assert.Equal(power - 0.04f, cc.energy.fillAmount, 5);
         Assert.True(GameScene.rooms[0].lightings[0].activeSelf);
-        Assert.True(hare.isZapped);
+        Assert.True(hare.isZapped && fox.isZapped);
         Assert.True(hare.angryObjects[0].activeSelf);
         Assert.False(GameScene.zapController.cameraButton.activeSelf);
         GameScene.Wait(3);
         Assert.True(GameScene.zapController.cameraButton.activeSelf);
         GameScene.Wait(cc.ZapTime - 3);
         Assert.False(GameScene.rooms[0].lightings[0].activeSelf);
-        Assert.False(hare.isZapped);
+        Assert.False(hare.isZapped || fox.isZapped);
         Assert.False(hare.angryObjects[0].activeSelf);
     }
 
@@ -282,6 +286,9 @@ public class JobTests
 
         Press("office");
         Activebot.knight = true;
+        // A bot with only the legacy Animation walks too.
+        hare.animator = null;
+        hare.anim = hare.gameObject.AddComponent<Animation>();
         var start = hare.transform.position;
         GameScene.Wait(9);
         Assert.True(hare.CurZone > 1);
