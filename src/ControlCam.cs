@@ -75,7 +75,7 @@ public class ControlCam : MonoBehaviour
     public int countdoor;
 
     private bool _prevLightMonster;
-    private int _monsterLightMode = 20;
+    private int _monsterLightCam = 20;
 
     public GameObject PlanGameObject;
     public int CountCam;
@@ -147,7 +147,7 @@ public class ControlCam : MonoBehaviour
         // ringing.
         if (!reward)
         {
-            GameObject obj = Instantiate(Obj);
+            Instantiate(Obj);
             reward = true;
         }
     }
@@ -306,15 +306,15 @@ public class ControlCam : MonoBehaviour
 			// Minutes scale the ticks left over in the current hour to 0–59. For example, timer
 			// 3000 gives hour 2 with 500 ticks left, and 500 * 0.048 = 24, so the clock reads
 			// "2:24".
-			int seconds = (int)((timer - ((int)(timer*0.0008f)*1250))*0.048);
+			int minutes = (int)((timer - ((int)(timer*0.0008f)*1250))*0.048);
 			
-			if (seconds>= 10)
+			if (minutes>= 10)
 			{
-					time.text = ((int)(timer*0.0008f)).ToString () + ":" + seconds.ToString ();
+					time.text = ((int)(timer*0.0008f)).ToString () + ":" + minutes.ToString ();
 			}
 			else
 			{
-				time.text = ((int)(timer*0.0008f)).ToString () + ":0" + seconds.ToString ();
+				time.text = ((int)(timer*0.0008f)).ToString () + ":0" + minutes.ToString ();
 			}
         }
 
@@ -442,8 +442,7 @@ public class ControlCam : MonoBehaviour
 		// an ad is shown on every other such night.
 		if (camCounter == 30)
         {
-			int z=	PlayerPrefs.GetInt("ShowAds");
-			Debug.Log(z);
+			Debug.Log(PlayerPrefs.GetInt("ShowAds"));
             if (showAds%2==0)
             {
                 GBNHZshow.Instance.ShowNow();
@@ -538,13 +537,13 @@ public class ControlCam : MonoBehaviour
                 break;
             }
         }
-        if (_monsterLightMode == k)
+        if (_monsterLightCam == k)
         {
             if (!_prevLightMonster)
             {
                 spot[k].SetActive(false);
                 _prevLightMonster = false;
-                _monsterLightMode = 20;
+                _monsterLightCam = 20;
             }
 
         }
@@ -560,7 +559,7 @@ public class ControlCam : MonoBehaviour
                 break;
             }
         }
-        _monsterLightMode = k;
+        _monsterLightCam = k;
         if (!spot[k].activeSelf)
         {
             spot[k].SetActive(true);
