@@ -380,7 +380,7 @@ public class botcontroller : MonoBehaviour
     }
 
     /// <summary>
-    /// bbool marks types currently frozen by the camera. The flags are static, so all bots of one
+    /// Seenbot marks types currently frozen by the camera. The flags are static, so all bots of one
     /// type share them.
     /// </summary>
     private void seen()
@@ -388,24 +388,24 @@ public class botcontroller : MonoBehaviour
         if (!isActive)
             switch (type)
             {
-                case 1: bbool.knight = true; break;
-                case 3: bbool.bear = true; break;
-                case 2: bbool.ghost = true; break;
-                case 0: bbool.corpse = true; break;
+                case 1: Seenbot.knight = true; break;
+                case 3: Seenbot.bear = true; break;
+                case 2: Seenbot.ghost = true; break;
+                case 0: Seenbot.corpse = true; break;
             }
         else
             switch (type)
             {
-                case 1: bbool.knight = false; break;
-                case 3: bbool.bear = false; break;
-                case 2: bbool.ghost = false; break;
-                case 0: bbool.corpse = false; break;
+                case 1: Seenbot.knight = false; break;
+                case 3: Seenbot.bear = false; break;
+                case 2: Seenbot.ghost = false; break;
+                case 0: Seenbot.corpse = false; break;
             }
         // No advance flag is raised while retreating from a light. A watched knight starts
         // advancing, and past cc.timer 7000 the knight, ghost and bear all do.
         if (!spot)
         {
-            if (bbool.knight) Activebot.knight = true;
+            if (Seenbot.knight) Activebot.knight = true;
 
             if (cc.timer > 7000)
             {
@@ -435,10 +435,10 @@ public class botcontroller : MonoBehaviour
 
         choose = false;
 
-        bbool.bear = false;
-        bbool.knight = false;
-        bbool.ghost = false;
-        bbool.corpse = false;
+        Seenbot.bear = false;
+        Seenbot.knight = false;
+        Seenbot.ghost = false;
+        Seenbot.corpse = false;
 
         StartC();
         agent.Stop();

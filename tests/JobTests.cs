@@ -21,7 +21,7 @@ public class JobTests
         PlayerPrefs.SetInt("ShowAds", 0);
         foreach (var key in new[] { "Save", "LevelCurrent", "lvl0" }) PlayerPrefs.DeleteKey(key);
         Activebot.knight = Activebot.ghost = Activebot.bear = Activebot.corpse = false;
-        bbool.knight = bbool.ghost = bbool.bear = bbool.corpse = false;
+        Seenbot.knight = Seenbot.ghost = Seenbot.bear = Seenbot.corpse = false;
         GameScene.Load();
     }
 

@@ -1,7 +1,7 @@
 /// <summary>
 /// Seen flags shared by all bots of one type: set while a bot of that type is frozen.
 /// </summary>
-public class bbool
+public class Seenbot
 {
     public static bool knight;
     public static bool ghost;
