@@ -142,7 +142,7 @@ public class botcontroller : MonoBehaviour
                     case 1:
                         // Uses the global frame count, so all type-1 bots retarget on the same
                         // frame, every 200 frames.
-                        if (Time.frameCount % (200) == 1)
+                        if (Time.frameCount % 200 == 1)
                         {
                             CurrWP = changer(WP);
 
@@ -300,14 +300,13 @@ public class botcontroller : MonoBehaviour
     /// </summary>
     Transform changer(Transform[] Ch)
     {
-        var one = CurrWP;
-        var two = Ch[Random.Range(0, Ch.Length)].GetComponent<Transform>();
+        var next = Ch[Random.Range(0, Ch.Length)];
 
-        while (one == two)
+        while (CurrWP == next)
         {
-            two = Ch[Random.Range(0, Ch.Length)].GetComponent<Transform>();
+            next = Ch[Random.Range(0, Ch.Length)];
         }
-        return two;
+        return next;
     }
 
     /// <summary>

@@ -27,8 +27,6 @@ public class screamer : MonoBehaviour
         cc = FindObjectOfType<ControlCam>();
         cc.GameScreen.SetActive(false);
 
-        Vector3 diff = ActiveHead.transform.position - gameObject.transform.position;
-
         a = 1; b = -1;
         ActiveHead.SetActive(true);
         gm.ChangeState("Lose");
