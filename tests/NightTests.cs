@@ -7,8 +7,8 @@ using Xunit;
 // The engine stand-in is static: one test at a time.
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
-/// One test a job of the night, run through the scripts as the example's scene joins them.
-public class JobTests
+/// Plays the night through the scripts as the example's scene joins them.
+public class NightTests
 {
     static ControlCam cc { get { return GameScene.controlCam; } }
     static GameManager gm { get { return GameScene.gameManager; } }
