@@ -511,7 +511,6 @@ public class botcontroller : MonoBehaviour
 
         if (name != "Camera")
         {
-            gameObject.name = "enemy";
             isActive = true;
             _botChecked = false;
         }
@@ -533,8 +532,8 @@ public class botcontroller : MonoBehaviour
 
             isActive = false;
             _botChecked = true;
-            gameObject.name = "enemy";
         }
+        gameObject.name = "enemy";
     }
 
     Coroutine zapCoroutine;
